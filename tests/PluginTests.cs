@@ -3,7 +3,7 @@ using System.Reflection;using RoR2;using Xunit;using ZetAspectsZh;
 public class PluginTests{
  static readonly Language Chinese=new Language("zh-CN");
  static void Call(Plugin plugin,string name)=>typeof(Plugin).GetMethod(name,BindingFlags.NonPublic|BindingFlags.Instance).Invoke(plugin,null);
- // Loads a plug-in as the loader does, from the translations.json beside its DLL, or in a folder holding only json.
+ // Loads a plug-in as the loader does, from the translations.json beside its DLL, or from a new folder holding json ("" holds none).
  static Plugin Load(string json=null){var plugin=new Plugin();if(json!=null){var folder=Directory.CreateTempSubdirectory().FullName;plugin.Info.Location=Path.Combine(folder,"ZetAspectsZh.dll");if(json!="")File.WriteAllText(Path.Combine(folder,"translations.json"),json);}Call(plugin,"Awake");return plugin;}
  static string Look(string token){Language.currentLanguage=Chinese;return Chinese.GetLocalizedStringByToken(token);}
  [Fact]public void LoadTranslatesOnlyInChinese(){
