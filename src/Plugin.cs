@@ -44,7 +44,7 @@ namespace ZetAspectsZh
     builder.Append(Regex.Escape(pair.Key.Substring(cursor))).Append(@"(?![A-Za-z])");
     // Each rule times out after 35 ms, so one bad pattern cannot stall a text lookup; keys that
     // fail to compile are dropped without stopping the rest.
-    try{rules.Add(new Rule{Pattern=new Regex(builder.ToString(),RegexOptions.CultureInvariant,System.TimeSpan.FromMilliseconds(35)),Template=pair.Value});}catch{}
+    try{rules.Add(new Rule{Pattern=new Regex(builder.ToString(),RegexOptions.CultureInvariant,TimeSpan.FromMilliseconds(35)),Template=pair.Value});}catch{}
    }
   }
   void BuildTokenTranslations(){
