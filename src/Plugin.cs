@@ -55,7 +55,7 @@ namespace ZetAspectsZh
     var token=entry.Key as string;var english=entry.Value as string;if(string.IsNullOrEmpty(token)||string.IsNullOrEmpty(english))continue;
     // A token is stored only when translation changed it and left Han characters, so partly
     // untouched English falls back to translation at lookup time.
-    var translated=Translate(english);if(translated!=english&&Han.IsMatch(translated))this.tokenTranslations[token]=translated;
+    var translated=Translate(english);if(translated!=english&&Han.IsMatch(translated))tokenTranslations[token]=translated;
    }
   }
   /// <summary>
